@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.IO;
+using System.Linq;
 
 namespace CustomGrid
 {
@@ -38,12 +39,11 @@ namespace CustomGrid
 
             // zapisanie naglowkow
             int index = 0;
-            DataGridViewColumn col = dgv.Columns.GetFirstColumn(tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None);
             // The array is sized for all grid columns even when only visible ones are exported.
             // Only the first index columns fall inside the target range assigned at the end, so
             // the unused columns are never written.
             object[,] rowArray = new object[dgv.Rows.Count, dgv.Columns.Count];
-            while (col != null)
+            foreach (DataGridViewColumn col in Kolumny(dgv, tylkoWidoczne))
             {
                 // Only the header text before the first line break is used, trimmed.
                 if (col.HeaderText.Contains(Environment.NewLine)) xlWorkSheet.Cells[1, index + 1] = col.HeaderText.Substring(0, col.HeaderText.IndexOf(Environment.NewLine)).Trim();
@@ -64,7 +64,7 @@ namespace CustomGrid
                 if (!tylkoWidoczne && col.Visible)/*Oznacz na niebiesko naglowki kolumn, ktore sa widoczne*/
                 {
                     Microsoft.Office.Interop.Excel.Range headerCell = (Microsoft.Office.Interop.Excel.Range)xlWorkSheet.Cells[1, index + 1];
-                    headerCell[0].Font.Color = ColorTranslator.ToOle(Color.DarkBlue);
+                    headerCell[1].Font.Color = ColorTranslator.ToOle(Color.DarkBlue);
                 }
 
                 if (dgv.DataSource is DataTable)
@@ -104,7 +104,6 @@ namespace CustomGrid
                 }
 
                 index++;
-                col = dgv.Columns.GetNextColumn(col, tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None, DataGridViewElementStates.None);
             }
 
 
@@ -120,6 +119,13 @@ namespace CustomGrid
             return true;
         }
 
+        /// <summary>
+        /// The exported columns in display order, only the visible ones when tylkoWidoczne. Mono's
+        /// Columns.GetFirstColumn and GetNextColumn always return null.
+        /// </summary>
+        private static DataGridViewColumn[] Kolumny(DataGridView dgv, bool tylkoWidoczne) =>
+            dgv.Columns.Cast<DataGridViewColumn>().Where(c => !tylkoWidoczne || c.Visible).OrderBy(c => c.DisplayIndex).ToArray();
+
         public bool DataGridViewToCsv(DataGridView dgv, bool tylkoWidoczne = true)
         {
             string outputFolder = Path.Combine(System.Windows.Forms.Application.StartupPath, "Excel");
@@ -133,8 +139,7 @@ namespace CustomGrid
             // plain text file.
             using (StreamWriter outputStream = new StreamWriter(outputFile, false, System.Text.Encoding.Default))
             {
-                for (DataGridViewColumn col = dgv.Columns.GetFirstColumn(tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None); col != null;
-                    col = dgv.Columns.GetNextColumn(col, tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None, DataGridViewElementStates.None)) /* Dodaj naglowki */
+                foreach (DataGridViewColumn col in Kolumny(dgv, tylkoWidoczne)) /* Dodaj naglowki */
                 {
                     // Each field is quoted and followed by a semicolon, including the last one on
                     // a line. Quotes inside values are doubled, as CSV requires.
@@ -148,8 +153,7 @@ namespace CustomGrid
                     DataTable dt = (DataTable)dgv.DataSource;
                     for (int i = 0; i < dt.Rows.Count; i++)/*Dodaj wiersze z DataTable do pliku */
                     {
-                        for (DataGridViewColumn col = dgv.Columns.GetFirstColumn(tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None); col != null;
-                            col = dgv.Columns.GetNextColumn(col, tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None, DataGridViewElementStates.None))
+                        foreach (DataGridViewColumn col in Kolumny(dgv, tylkoWidoczne))
                         {
                             string val = dt.Rows[i][dgv.Columns[col.Index].DataPropertyName].ToString();
                             if (val.Length < _MAX_LENGHT) outputStream.Write("\"" + dt.Rows[i][dgv.Columns[col.Index].DataPropertyName].ToString().Replace("\"", "\"\"") + "\";");
@@ -162,8 +166,7 @@ namespace CustomGrid
                 {
                     for (int i = 0; i < dgv.Rows.Count; i++) /*Dodaj wiersze z DataGridView do pliku*/
                     {
-                        for (DataGridViewColumn col = dgv.Columns.GetFirstColumn(tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None); col != null;
-                            col = dgv.Columns.GetNextColumn(col, tylkoWidoczne ? DataGridViewElementStates.Visible : DataGridViewElementStates.None, DataGridViewElementStates.None))
+                        foreach (DataGridViewColumn col in Kolumny(dgv, tylkoWidoczne))
                         {
                             string val = (dgv[col.Index, i].Value ?? "").ToString();
                             if (val.Length < _MAX_LENGHT) outputStream.Write("\"" + val.Replace("\"", "\"\"") + "\";");
@@ -382,7 +385,6 @@ namespace CustomGrid
 
                 this.xlApp.Selection.Font.ColorIndex = 5;
                 this.xlApp.Selection.Font.Bold = true;
-                this.xlApp.Selection.Font();
                 this.xlApp.Selection.Font.Name = "Arial CE";
                 this.xlApp.Selection.Font.Size = 20;
                 this.xlApp.Selection.Font.Strikethrough = false;
