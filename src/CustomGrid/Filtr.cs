@@ -61,8 +61,26 @@ namespace CustomGrid
             dataGridView1.CellEndEdit += DataGridView1_CellEndEdit;
 
             Bs.DataSource = Warunek;
+            dataGridView1.AllowUserToAddRows = !PodMono;
             dataGridView1.DataSource = Bs;
+            if (PodMono)
+            {
+                dataGridView1.DataError += DataGridView1_DataError;
+                dataGridView1.MouseDown += (s, e) => ostatniKlik = DateTime.Now;
+                dataGridView1.EditingControlShowing += (s, e) => { e.Control.MouseDown -= Edycja_MouseDown; e.Control.MouseDown += Edycja_MouseDown; };
+                PokazWarunki();
+            }
         }
+
+        /// <summary>
+        /// Under Mono the grid's own new row can't add to a bound list: entering it adds blank items
+        /// and the next click throws from DataGridView.OnCellEnter. There Filtr keeps instead a blank
+        /// line at the end of Warunek, which stands for the new row. Mono's combo cells also hand back
+        /// the shown Header instead of the Kolumna (ValueMember "Self"): see DataGridView1_DataError.
+        /// </summary>
+        private static readonly bool PodMono = Type.GetType("Mono.Runtime") != null;
+
+        private bool CzyNowyWiersz(DataGridViewRow row) => row.IsNewRow || (PodMono && !CzyStatyczny && row.Index == Warunek.Count - 1);
 
         protected override void OnLoad(EventArgs e)
         {
@@ -80,7 +98,38 @@ namespace CustomGrid
         {   //Wybrano kolumne ale nie ma lacznika
             if (dataGridView1.Rows[e.RowIndex].Cells[ColumnKolumna.Index].Value != null && dataGridView1.Rows[e.RowIndex].Cells[ColumnLacznik.Index].Value == null)
                 dataGridView1.Rows[e.RowIndex].Cells[ColumnLacznik.Index].Value = Lacznik[0];
+            if (PodMono && IsHandleCreated && CzyNowyWiersz(dataGridView1.Rows[e.RowIndex]))
+                BeginInvoke(new Action(PokazWarunki));
         }
+
+        /// <summary>
+        /// Mono: the bound line can't take the Header a combo cell hands back, so the Kolumna with
+        /// that Header is set on the line, the edit is left and ends as an edit does.
+        /// </summary>
+        private void DataGridView1_DataError(object sender, DataGridViewDataErrorEventArgs e)
+        {
+            var lista = (dataGridView1.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn)?.DataSource as IEnumerable<Kolumna>;
+            var linia = dataGridView1.Rows[e.RowIndex].DataBoundItem as WarunekLinia;
+            var wybrana = lista?.FirstOrDefault(k => k.Header == dataGridView1.CurrentCell.EditedFormattedValue as string);
+            if (wybrana == null || linia == null)
+                return;
+            if (e.ColumnIndex == ColumnKolumna.Index) linia.Kolumna = wybrana; else linia.LacznikX = wybrana;
+            e.ThrowException = false;
+            dataGridView1.CancelEdit();
+            DataGridView1_CellEndEdit(sender, new DataGridViewCellEventArgs(e.ColumnIndex, e.RowIndex));
+        }
+
+        /// <summary>
+        /// Mono: the first click of a double click puts the editing control over the cell and the
+        /// control gets the second click, so the grid never raises CellDoubleClick.
+        /// </summary>
+        private void Edycja_MouseDown(object sender, MouseEventArgs e)
+        {
+            if ((DateTime.Now - ostatniKlik).TotalMilliseconds <= SystemInformation.DoubleClickTime)
+                dataGridView1_CellDoubleClick(dataGridView1, new DataGridViewCellEventArgs(dataGridView1.CurrentCell.ColumnIndex, dataGridView1.CurrentCell.RowIndex));
+        }
+
+        private DateTime ostatniKlik;
 
         private void DataGridView1_CellEnter(object sender, DataGridViewCellEventArgs e)
         {
@@ -91,9 +140,10 @@ namespace CustomGrid
         /// </summary>
         private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (!CzyStatyczny && e.ColumnIndex == ColumnDelete.Index && !dataGridView1.CurrentRow.IsNewRow)
+            if (!CzyStatyczny && e.ColumnIndex == ColumnDelete.Index && !CzyNowyWiersz(dataGridView1.CurrentRow))
             {
-                dataGridView1.Rows.Remove(dataGridView1.CurrentRow);
+                Warunek.Remove((WarunekLinia)dataGridView1.CurrentRow.DataBoundItem);
+                PokazWarunki();
             }
         }
 
@@ -322,7 +372,7 @@ namespace CustomGrid
 
         public string WarunekJson
         {
-            get => new JavaScriptSerializer().Serialize(Warunek);
+            get => new JavaScriptSerializer().Serialize(Warunek.Where(w => w.Kolumna != null));
             set
             {
                 IEnumerable<WarunekLinia> warunki = new JavaScriptSerializer().Deserialize<IEnumerable<WarunekLinia>>(value);
@@ -336,7 +386,7 @@ namespace CustomGrid
                     w.Kolumna = Kolumny.Where(w1 => w1.Header == w.Zmienna).First();
                 }
                 Warunek.AddRange(warunki);
-                Bs.ResetBindings(false);
+                PokazWarunki();
             }
         }
 
@@ -364,7 +414,7 @@ namespace CustomGrid
         {
             Kolumny = kolumny;
 
-            dataGridView1.Rows.Clear();
+            Warunek.Clear();
 
             ColumnKolumna.DataSource = Kolumny;
             ColumnKolumna.DataPropertyName = "Kolumna";
@@ -401,7 +451,24 @@ namespace CustomGrid
                     });
                 }
             }
-            Bs.ResetBindings(false);
+            PokazWarunki();
+        }
+
+        /// <summary>
+        /// Shows the list Warunek anew in the grid. Under Mono Bs.ResetBindings(false) throws from
+        /// DataGridView.MoveCurrentCell while the grid allows new rows, and the grid's Rows.Clear and
+        /// Rows.Remove leave the list as it was; changing the list and binding the grid anew works.
+        /// </summary>
+        private void PokazWarunki()
+        {
+            var pusty = Warunek.LastOrDefault();
+            if (PodMono && !CzyStatyczny && (pusty == null || pusty.Kolumna != null || !string.IsNullOrEmpty(pusty.Wartosc)))
+                Warunek.Add(new WarunekLinia());
+            var komorka = dataGridView1.CurrentCellAddress;
+            dataGridView1.DataSource = null;
+            dataGridView1.DataSource = Bs;
+            if (komorka.Y >= 0 && komorka.Y < dataGridView1.RowCount && komorka.X >= 0)
+                dataGridView1.CurrentCell = dataGridView1[komorka.X, komorka.Y];
         }
 
         public void AddColumns(IEnumerable<Kolumna> kolumny)
@@ -431,7 +498,7 @@ namespace CustomGrid
                 return;
             }
 
-            dataGridView1.Rows.Clear();
+            Warunek.Clear();
 
 
             string[] kol = warunek.Split(']');
@@ -484,7 +551,7 @@ namespace CustomGrid
                     Wartosc = ""
                 });
             }
-            Bs.ResetBindings(false);
+            PokazWarunki();
         }
 
         /// <summary>
@@ -516,7 +583,7 @@ namespace CustomGrid
                 }
                 n++;
             }
-            Bs.ResetBindings(false);
+            PokazWarunki();
         }
 
         /// <summary>
@@ -731,7 +798,7 @@ namespace CustomGrid
                         SendKeys.SendWait("_");
                         return true;
                     case Keys.Return:
-                        if (dataGridView1.CurrentRow.IsNewRow)
+                        if (CzyNowyWiersz(dataGridView1.CurrentRow))
                         {
                             OnSzukaj();
                             return true;
@@ -776,6 +843,11 @@ namespace CustomGrid
         {
             get => this;
         }
+
+        /// <summary>
+        /// The combo cells of Filtr show this under Mono, whatever their DisplayMember.
+        /// </summary>
+        public override string ToString() => Header;
 
         public Kolumna()
         { }
