@@ -68,6 +68,8 @@ namespace CustomGrid
                 dataGridView1.DataError += DataGridView1_DataError;
                 dataGridView1.MouseDown += (s, e) => ostatniKlik = DateTime.Now;
                 dataGridView1.EditingControlShowing += (s, e) => { e.Control.MouseDown -= Edycja_MouseDown; e.Control.MouseDown += Edycja_MouseDown; };
+                // As on .NET, the edit is committed when the focus leaves the grid (e.g. for Wykonaj).
+                dataGridView1.Leave += (s, e) => dataGridView1.EndEdit();
                 PokazWarunki();
             }
         }
@@ -76,7 +78,8 @@ namespace CustomGrid
         /// Under Mono the grid's own new row can't add to a bound list: entering it adds blank items
         /// and the next click throws from DataGridView.OnCellEnter. There Filtr keeps instead a blank
         /// line at the end of Warunek, which stands for the new row. Mono's combo cells also hand back
-        /// the shown Header instead of the Kolumna (ValueMember "Self"): see DataGridView1_DataError.
+        /// the shown Header instead of the Kolumna (ValueMember "Self"): see DataGridView1_DataError;
+        /// and the grid keeps its edit uncommitted when the focus leaves it.
         /// </summary>
         private static readonly bool PodMono = Type.GetType("Mono.Runtime") != null;
 
@@ -104,19 +107,22 @@ namespace CustomGrid
 
         /// <summary>
         /// Mono: the bound line can't take the Header a combo cell hands back, so the Kolumna with
-        /// that Header is set on the line, the edit is left and ends as an edit does.
+        /// that Header is set on the line, the edit is left and ends as an edit does. An empty combo
+        /// (nothing chosen) is left as it is.
         /// </summary>
         private void DataGridView1_DataError(object sender, DataGridViewDataErrorEventArgs e)
         {
             var lista = (dataGridView1.Columns[e.ColumnIndex] as DataGridViewComboBoxColumn)?.DataSource as IEnumerable<Kolumna>;
             var linia = dataGridView1.Rows[e.RowIndex].DataBoundItem as WarunekLinia;
-            var wybrana = lista?.FirstOrDefault(k => k.Header == dataGridView1.CurrentCell.EditedFormattedValue as string);
-            if (wybrana == null || linia == null)
+            if (lista == null || linia == null)
                 return;
-            if (e.ColumnIndex == ColumnKolumna.Index) linia.Kolumna = wybrana; else linia.LacznikX = wybrana;
+            var wybrana = lista.FirstOrDefault(k => k.Header == dataGridView1.CurrentCell.EditedFormattedValue as string);
+            if (wybrana != null && e.ColumnIndex == ColumnKolumna.Index) linia.Kolumna = wybrana;
+            else if (wybrana != null) linia.LacznikX = wybrana;
             e.ThrowException = false;
             dataGridView1.CancelEdit();
-            DataGridView1_CellEndEdit(sender, new DataGridViewCellEventArgs(e.ColumnIndex, e.RowIndex));
+            if (wybrana != null)
+                DataGridView1_CellEndEdit(sender, new DataGridViewCellEventArgs(e.ColumnIndex, e.RowIndex));
         }
 
         /// <summary>

@@ -77,13 +77,24 @@ namespace CustomGrid
         public bool CzyZmiana => Kontrolki.Where(w => w.BylaZmiana).Any();
 
         /// <summary>
-        /// Does nothing when no control changed. Otherwise the current values become both baseline
-        /// and default. DtHistoria is not written here.
+        /// Does nothing when no control changed. Otherwise the current values are added to
+        /// DtHistoria as a new set, one row per control, which Nastepny then cycles through, and
+        /// become both baseline and default.
         /// </summary>
         public void ZapiszWHistorii()
         {
             if (!CzyZmiana) return;
-            foreach (HistoriaKontrolki h in Kontrolki) h.Set();            
+            string guid = Guid.NewGuid().ToString();
+            foreach (HistoriaKontrolki h in Kontrolki)
+            {
+                DataRow wiersz = DtHistoria.NewRow();
+                wiersz["guid"] = guid;
+                wiersz["kontrolka"] = h.Kontrolka.Name;
+                wiersz["wartosc"] = h.KontrolkaWartoscString;
+                DtHistoria.Rows.Add(wiersz);
+                h.Set();
+            }
+            Ustawienia = Ustawienia.Concat(new[] { guid }).ToArray();
         }
 
         public class HistoriaKontrolki

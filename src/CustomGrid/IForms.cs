@@ -251,9 +251,16 @@ namespace CustomGrid
             }
         }
 
+        /// <summary>
+        /// Starts the filter history over the filter panel's edit controls, with its own table of
+        /// saved sets (string columns guid, kontrolka and wartosc).
+        /// </summary>
         private void IForms2_Load(object sender, EventArgs e)
         {
-
+            var historia = new System.Data.DataTable();
+            foreach (string kolumna in new[] { "guid", "kontrolka", "wartosc" })
+                historia.Columns.Add(kolumna);
+            FiltrKontrolek = new HistoriaFiltrow(this, panelFiltr, historia);
         }
 
         protected virtual async void ckPodsuma_CheckedChanged(object sender, EventArgs e)
