@@ -75,7 +75,7 @@ namespace CustomGrid
         /// </summary>
         internal PrintDocument Wydruk()
         {
-            var kolumny = Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).OrderBy(c => c.DisplayIndex).ToList();
+            var kolumny = ExcelClass.Kolumny(this, true);
             var wiersze = Rows.Cast<DataGridViewRow>().Where(r => !r.IsNewRow).ToList();
             string[] lp = WydrukNumeracja ? new[] { "Lp." } : new string[0];
 

@@ -123,7 +123,7 @@ namespace CustomGrid
         /// The exported columns in display order, only the visible ones when tylkoWidoczne. Mono's
         /// Columns.GetFirstColumn and GetNextColumn always return null.
         /// </summary>
-        private static DataGridViewColumn[] Kolumny(DataGridView dgv, bool tylkoWidoczne) =>
+        internal static DataGridViewColumn[] Kolumny(DataGridView dgv, bool tylkoWidoczne) =>
             dgv.Columns.Cast<DataGridViewColumn>().Where(c => !tylkoWidoczne || c.Visible).OrderBy(c => c.DisplayIndex).ToArray();
 
         public bool DataGridViewToCsv(DataGridView dgv, bool tylkoWidoczne = true)
