@@ -12,7 +12,7 @@ namespace CustomGrid
     public partial class Filtr : UserControl
     {
 
-        public IEnumerable<WarunekLinia> Warunki => Warunek.AsEnumerable();
+        public IEnumerable<WarunekLinia> Warunki => Warunek.Where(w => !CzyPustaLinia(w));
 
         /// <summary>
         /// Ustaw liste dostępnych kolumn (zmiennych) do filtrowania
@@ -84,6 +84,11 @@ namespace CustomGrid
         private static readonly bool PodMono = Type.GetType("Mono.Runtime") != null;
 
         private bool CzyNowyWiersz(DataGridViewRow row) => row.IsNewRow || (PodMono && !CzyStatyczny && row.Index == Warunek.Count - 1);
+
+        /// <summary>
+        /// Mono: the blank line at the end of Warunek that stands for the grid's new row.
+        /// </summary>
+        private bool CzyPustaLinia(WarunekLinia linia) => PodMono && !CzyStatyczny && linia != null && linia == Warunek.Last() && linia.Kolumna == null && string.IsNullOrEmpty(linia.Wartosc);
 
         protected override void OnLoad(EventArgs e)
         {
@@ -464,15 +469,21 @@ namespace CustomGrid
         /// Shows the list Warunek anew in the grid. Under Mono Bs.ResetBindings(false) throws from
         /// DataGridView.MoveCurrentCell while the grid allows new rows, and the grid's Rows.Clear and
         /// Rows.Remove leave the list as it was; changing the list and binding the grid anew works.
+        /// Mono's rebinding would commit an open edit into the changed list, and it opens an edit in
+        /// the first column of the current line, so the edit is cancelled before and after it. Mono's
+        /// CurrencyManager also keeps a Position past the end of a shortened list, which the binding
+        /// throws from, so then it is reset first.
         /// </summary>
         private void PokazWarunki()
         {
-            var pusty = Warunek.LastOrDefault();
-            if (PodMono && !CzyStatyczny && (pusty == null || pusty.Kolumna != null || !string.IsNullOrEmpty(pusty.Wartosc)))
+            if (PodMono && !CzyStatyczny && !CzyPustaLinia(Warunek.LastOrDefault()))
                 Warunek.Add(new WarunekLinia());
             var komorka = dataGridView1.CurrentCellAddress;
+            if (PodMono) dataGridView1.CancelEdit();
             dataGridView1.DataSource = null;
+            if (PodMono && Bs.Position >= Warunek.Count) Bs.ResetBindings(false);
             dataGridView1.DataSource = Bs;
+            if (PodMono) dataGridView1.CancelEdit();
             if (komorka.Y >= 0 && komorka.Y < dataGridView1.RowCount && komorka.X >= 0)
                 dataGridView1.CurrentCell = dataGridView1[komorka.X, komorka.Y];
         }

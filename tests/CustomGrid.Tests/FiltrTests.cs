@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -64,6 +65,7 @@ namespace CustomGrid.Tests
             Assert.Equal("1=1 AND (d.nazwa like 'ab%') OR (d.kwota >='10' and d.kwota <='20')", f.WarunekSqlAlias("d"));
             Assert.Equal("1=1 AND NOT (k.miasto IN ('Kraków','Gdańsk'))", f.WarunekSqlAlias("k", "x"));
 
+            Assert.Equal("d.nazwa  = 'ab*' OR d.kwota  = '10-20' AND NOT k.miasto  = 'Kraków|Gdańsk' AND d.data  = ''", f.WarunekSql2);
             f.TrybTestowy = true;
             Assert.Equal("d.nazwa  LIKE 'ab%' OR d.kwota  BETWEEN '10' AND '20' AND NOT k.miasto  = 'Kraków|Gdańsk'", f.WarunekSql);
         }
@@ -72,12 +74,12 @@ namespace CustomGrid.Tests
         public void UstawWarunek_ReplacesTheRows_AndAddColumnsGivesRowsOnlyToAlwaysVisibleColumns()
         {
             var f = Pokaz();
-            Assert.Equal(new[] { "Nazwa" }, f.Warunki.Where(w => w.Kolumna != null).Select(w => w.Kolumna.Header));
+            Assert.Equal(new[] { "Nazwa" }, f.Warunki.Select(w => w.Kolumna.Header));
 
             f.UstawWarunek("[Kwota]1");
             f.UstawWarunek("[Data]2026.12.14");
 
-            Assert.Equal(new[] { "Data", "Nazwa" }, f.Warunki.Where(w => w.Kolumna != null).Select(w => w.Kolumna.Header));
+            Assert.Equal(new[] { "Data", "Nazwa" }, f.Warunki.Select(w => w.Kolumna.Header));
             Assert.Equal("[Data]2026.12.14", f.WarunekTekstowy);
             Assert.Equal("Data", f.dataGridView1[1, 0].FormattedValue);
         }
@@ -180,6 +182,49 @@ namespace CustomGrid.Tests
                 Kliknij(f, "OnCellDoubleClick", 2, 0);
                 Assert.Equal(wybierz ? "[Miasto]KR|GD" : "[Miasto]x", f.WarunekTekstowy);
             }
+        }
+
+        static void EdytujPierwszaWartosc(Filtr f, string wartosc)
+        {
+            Application.DoEvents();
+            f.dataGridView1.CurrentCell = f.dataGridView1[2, 0];
+            f.dataGridView1.EditingControl.Text = wartosc;
+            f.dataGridView1.EndEdit();
+            Assert.StartsWith($"[Nazwa]{wartosc}", f.WarunekTekstowy);
+        }
+
+        [Fact]
+        public void UstawWarunek_WithTheCursorOnTheLastLine_SetsTheFilterShown_AndTheGridTakesEditsAfter()
+        {
+            var f = Pokaz();
+            f.dataGridView1.CurrentCell = f.dataGridView1[2, 1];
+            f.UstawWarunek("[Nazwa]ustawione");
+            Assert.Equal("[Nazwa]ustawione", f.WarunekTekstowy);
+            Assert.Equal(new Point(2, 1), f.dataGridView1.CurrentCellAddress);
+            EdytujPierwszaWartosc(f, "a");
+
+            f.UstawWarunek("[Nazwa]qq");
+            f.dataGridView1.CurrentCell = f.dataGridView1[2, 0];
+            f.CurrentValueSet("zz*");
+            f.UstawWarunek("[Nazwa]aa[i][Kwota]7");
+            f.dataGridView1.CurrentCell = f.dataGridView1[2, 0];
+            f.UstawWarunek("[Nazwa]bb[i][Kwota]8");
+            Assert.Equal("[Nazwa]bb[i][Kwota]8", f.WarunekTekstowy);
+            f.dataGridView1.CurrentCell = f.dataGridView1[2, f.dataGridView1.RowCount - 1];
+            f.UstawWarunek("[Nazwa]nowe");
+            Assert.Equal("[Nazwa]nowe", f.WarunekTekstowy);
+            EdytujPierwszaWartosc(f, "b");
+        }
+
+        [Fact]
+        public void Delete_OnTheLineAboveTheLastOne_LeavesTheGridTakingEdits()
+        {
+            var f = Pokaz();
+            f.UstawWarunek("[Nazwa]x[i][Data]2026.12.14");
+            Kliknij(f, "OnCellClick", 3, 1);
+            Assert.Equal("[Nazwa]x", f.WarunekTekstowy);
+            Assert.Equal(new Point(3, 1), f.dataGridView1.CurrentCellAddress);
+            EdytujPierwszaWartosc(f, "y");
         }
 
         [Fact]
