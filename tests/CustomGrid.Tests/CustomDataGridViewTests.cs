@@ -46,7 +46,8 @@ namespace CustomGrid.Tests
         public void Printout_HasTitleHeadersNumberedRowsAndSum()
         {
             var grid = Grid(2);
-            grid.PrintHeader = "Zestawienie " + Guid.NewGuid().ToString("N").Substring(0, 6);
+            // Digits only: pdftotext reads an "ff" of a hex number back as a ligature.
+            grid.PrintHeader = "Zestawienie " + DateTime.Now.Ticks % 1000000;
             grid.WydrukPodsuma = true;
 
             string[] linie = Drukuj(grid).Split('\n').Select(l => string.Join(" ", l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))).Where(l => l != "").ToArray();
