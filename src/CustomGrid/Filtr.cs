@@ -470,9 +470,10 @@ namespace CustomGrid
         /// DataGridView.MoveCurrentCell while the grid allows new rows, and the grid's Rows.Clear and
         /// Rows.Remove leave the list as it was; changing the list and binding the grid anew works.
         /// Mono's rebinding would commit an open edit into the changed list, and it opens an edit in
-        /// the first column of the current line, so the edit is cancelled before and after it. Mono's
-        /// CurrencyManager also keeps a Position past the end of a shortened list, which the binding
-        /// throws from, so then it is reset first.
+        /// the first column of the current line, so the edit is cancelled before and after it; an
+        /// edit of a combo cell, left open, would take the next click (see DataGridView1_DataError).
+        /// Mono's CurrencyManager also keeps a Position past the end of a shortened list, which the
+        /// binding throws from, so then it is reset first.
         /// </summary>
         private void PokazWarunki()
         {
@@ -486,6 +487,7 @@ namespace CustomGrid
             if (PodMono) dataGridView1.CancelEdit();
             if (komorka.Y >= 0 && komorka.Y < dataGridView1.RowCount && komorka.X >= 0)
                 dataGridView1.CurrentCell = dataGridView1[komorka.X, komorka.Y];
+            if (PodMono && dataGridView1.CurrentCell is DataGridViewComboBoxCell) dataGridView1.CancelEdit();
         }
 
         public void AddColumns(IEnumerable<Kolumna> kolumny)
