@@ -246,6 +246,7 @@ namespace CustomGrid.Tests
             f.dataGridView1.CurrentCell = f.dataGridView1[1, nowy];
             ((ComboBox)f.dataGridView1.EditingControl).SelectedIndex = 1;
             f.dataGridView1.EndEdit();
+            Application.DoEvents();
             f.dataGridView1.CurrentCell = f.dataGridView1[2, nowy];
             f.dataGridView1.EditingControl.Text = "7";
             f.dataGridView1.EndEdit();
