@@ -50,6 +50,7 @@ namespace CustomGrid
                         sr = "";
                         s_and_or = " or ";
                     }
+                    flag_min_max = false;
                 }
                 else if (linia.Substring(i, 1) == "," || linia.Substring(i, 1) == " ")
                 {
@@ -177,9 +178,9 @@ namespace CustomGrid
                             throw new ArgumentException("Nieznana kolumna: " + s1, nameof(linia));
                         }
                         s1 = kolumnaSql;
-                        if (@operator.Length > 0)
+                        if (@operator.Length > 0 && warunek.Length > 0)
                         {
-                            if (warunek.Substring(0, 1) != "(") warunek = "(" + warunek + ")";
+                            warunek = "(" + warunek + ")";
 
                             String w1 = PytaniaSQL.ObliczWarunek(s1, wyrazenie);
                             warunek = warunek + (@operator == "i" ? " and " : (@operator == "lub") ? " or " : " and not ") + "(" + w1 + ")";
@@ -208,7 +209,8 @@ namespace CustomGrid
         {
             String s = "";
             for (int x = 0; x < dt.Rows.Count; x++) if (dt.Rows[x]["zaznacz"].ToString() == "0") s += dt.Rows[x]["id"].ToString() + ",";
-            s = " idd in (" + s.Remove(s.Length - 1) + ")";
+            if (s.Length != 0) s = s.Remove(s.Length - 1);
+            s = " idd in (" + s + ")";
             return s;
         }
 

@@ -65,13 +65,13 @@ namespace CustomGrid
                 string tmp = Wartosc.Replace("__", "/_").Replace("??", "/?").Replace("%%", "/%").Replace("**", "/*");
                 if (Regex.IsMatch(tmp, @"(?<!/)[_\?%\*]"))
                 {
-                    tmp = Wartosc.Replace("/_", "_").Replace("/?", "?").Replace("/%", "%").Replace("/*", "*");
+                    tmp = tmp.Replace("/_", "_").Replace("/?", "?").Replace("/%", "%").Replace("/*", "*");
                     return " LIKE '" + tmp.Replace("?", "_").Replace("*", "%").Replace("'", "''") + "'";
                 }
 
 
 
-                tmp = Wartosc.Replace("/_", "_").Replace("/?", "?").Replace("/%", "%").Replace("/*", "*");
+                tmp = tmp.Replace("/_", "_").Replace("/?", "?").Replace("/%", "%").Replace("/*", "*");
                 tmp = tmp.Replace(",,", "/,");
                 if (Regex.IsMatch(tmp, @"(?<!/),"))
                 {

@@ -10,6 +10,7 @@ namespace CustomGrid.Tests
         [InlineData(" ", "x = ''")]
         [InlineData("a b,O'Neil", "x ='a' or x ='b' or x ='O''Neil'")]
         [InlineData("1-5,-3,7-", "x >='1' and x <='5' or x <='3' or x >='7'")]
+        [InlineData("1-5,7", "x >='1' and x <='5' or x ='7'")]
         [InlineData("^-5", "x ='-5'")]
         [InlineData("a*,b?c,d%,e_", "x like 'a%' or x like 'b_c' or x like 'd%' or x like 'e_'")]
         public void ObliczWarunek(string linia, string sql) => Assert.Equal(sql, PytaniaSQL.ObliczWarunek("x", linia));
@@ -24,7 +25,7 @@ namespace CustomGrid.Tests
         public void ObliczLinijke_JoinsByHeaderOrSqlName_AndRejectsAnUnknownColumn()
         {
             Assert.Equal("(d.nazwa like 'ab%') or (d.kwota >='1' and d.kwota <='2')", PytaniaSQL.ObliczLinijke("[Nazwa]ab*[lub][Kwota]1-2", Grupy));
-            Assert.Equal("(d.kwota ='5') and not (d.nazwa ='x') and (d.nazwa ='y')", PytaniaSQL.ObliczLinijke("[d.kwota]5[bez][Nazwa]x[i][Nazwa]y", Grupy));
+            Assert.Equal("((d.kwota ='5') or (d.nazwa ='x')) and not (d.nazwa ='y')", PytaniaSQL.ObliczLinijke("[d.kwota]5[lub][Nazwa]x[bez][Nazwa]y", Grupy));
             Assert.Throws<ArgumentException>(() => PytaniaSQL.ObliczLinijke("[Miasto]x", Grupy));
         }
 
@@ -41,6 +42,7 @@ namespace CustomGrid.Tests
             Assert.Equal(" idd in (1,3)", PytaniaSQL.GetIdemy(dt));
             Assert.Equal("2", PytaniaSQL.GetIdemy(dt, true));
             Assert.Equal(" idd in (2)", PytaniaSQL.GetIdemy(dt, false));
+            Assert.Equal(" idd in ()", PytaniaSQL.GetIdemy(dt.Clone()));
         }
 
         [Theory]
@@ -54,7 +56,8 @@ namespace CustomGrid.Tests
 
         [Theory]
         [InlineData("a*b", " LIKE 'a%b'")]
-        [InlineData("a**b", " = 'a**b'")]
+        [InlineData("a**b", " = 'a*b'")]
+        [InlineData("a__b*", " LIKE 'a_b%'")]
         [InlineData("a,b", " IN ('a','b')")]
         [InlineData("a,,b", " = 'a,b'")]
         [InlineData("1-5", " BETWEEN '1' AND '5'")]
