@@ -151,7 +151,7 @@ namespace CustomGrid
         /// </summary>
         private void dataGridView1_CellClick(object sender, DataGridViewCellEventArgs e)
         {
-            if (!CzyStatyczny && e.ColumnIndex == ColumnDelete.Index && !CzyNowyWiersz(dataGridView1.CurrentRow))
+            if (!CzyStatyczny && e.RowIndex >= 0 && e.ColumnIndex == ColumnDelete.Index && !CzyNowyWiersz(dataGridView1.CurrentRow))
             {
                 Warunek.Remove((WarunekLinia)dataGridView1.CurrentRow.DataBoundItem);
                 PokazWarunki();
@@ -280,7 +280,7 @@ namespace CustomGrid
 
                     foreach (var line in Warunki)
                     {
-                        if (string.IsNullOrEmpty(line.Wartosc))
+                        if (string.IsNullOrEmpty(line.Wartosc) || line.Kolumna == null)
                             continue;
 
                         if (string.IsNullOrEmpty(w))
@@ -298,6 +298,9 @@ namespace CustomGrid
 
                     foreach (var line in Warunki)
                     {
+                        if (line.Kolumna == null)
+                            continue;
+
                         if (string.IsNullOrEmpty(w1))
                             w1 += $"{line.Kolumna.SqlColumn} {line.WartoscSql}";
                         else
@@ -372,7 +375,7 @@ namespace CustomGrid
                         }
                         break;
                     case '.':
-                        if ("(" + filtrowacTabele + "." == $"{w[i - 2]}{w[i - 1]}{w[i]}")
+                        if (i >= 2 && "(" + filtrowacTabele + "." == $"{w[i - 2]}{w[i - 1]}{w[i]}")
                             copy = true;
                         break;
                 }

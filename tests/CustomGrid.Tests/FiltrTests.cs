@@ -68,6 +68,7 @@ namespace CustomGrid.Tests
             Assert.Equal("d.nazwa  = 'ab*' OR d.kwota  = '10-20' AND NOT k.miasto  = 'Kraków|Gdańsk' AND d.data  = ''", f.WarunekSql2);
             f.TrybTestowy = true;
             Assert.Equal("d.nazwa  LIKE 'ab%' OR d.kwota  BETWEEN '10' AND '20' AND NOT k.miasto  = 'Kraków|Gdańsk'", f.WarunekSql);
+            Assert.Equal("", f.WarunekPoTabeli('d'));
         }
 
         [Fact]
@@ -260,6 +261,14 @@ namespace CustomGrid.Tests
             f.dataGridView1.CurrentCell = f.dataGridView1[3, f.dataGridView1.Rows.Count - 1];
             Enter(f);
             Assert.Equal(1, szukaj);
+
+            f.dataGridView1.CurrentCell = f.dataGridView1[2, f.dataGridView1.Rows.Count - 1];
+            f.dataGridView1.EditingControl.Text = "bez kolumny";
+            f.dataGridView1.EndEdit();
+            Application.DoEvents();
+            Assert.Equal("k.miasto  = 'x' AND d.nazwa  = 'ab' AND d.kwota  = '7'", f.WarunekSql2);
+            f.TrybTestowy = false;
+            Assert.Equal("k.miasto  = 'x' AND d.nazwa  = 'ab' AND d.kwota  = '7'", f.WarunekSql2);
         }
     }
 }
