@@ -70,18 +70,18 @@ namespace CustomGrid
                 if (dgv.DataSource is DataTable)
                 {
                     DataTable dt = (DataTable)dgv.DataSource; /*dodaj wiersze z DataTable do xlApp */
-                    for (int i = 0; i < dt.Rows.Count; i++)
+                    for (int i = 0; i < dt.DefaultView.Count; i++)
                     {
                         try
                         {
-                            // Rows are read from the bound DataTable by DataPropertyName, in table
-                            // order rather than through the grid rows. When the read throws, the
-                            // cell is left null and the export continues.
-                            string val = dt.Rows[i][col.DataPropertyName].ToString();
+                            // Rows are read by DataPropertyName from the table's default view, which
+                            // the grid shows, so they come filtered and sorted as in the grid. When
+                            // the read throws, the cell is left null and the export continues.
+                            string val = dt.DefaultView[i][col.DataPropertyName].ToString();
                             // Values shorter than the limit keep their original type, so the
                             // column formats apply to them. Longer values become a string cut to
                             // _MAX_LENGHT characters.
-                            if (val.Length < _MAX_LENGHT) rowArray[i, index] = dt.Rows[i][col.DataPropertyName];
+                            if (val.Length < _MAX_LENGHT) rowArray[i, index] = dt.DefaultView[i][col.DataPropertyName];
                             else rowArray[i, index] = val.Substring(0, _MAX_LENGHT);
                         }
                         catch { } // wartosci null zwraca wyjatek
@@ -143,20 +143,20 @@ namespace CustomGrid
                 {
                     // Each field is quoted and followed by a semicolon, including the last one on
                     // a line. Quotes inside values are doubled, as CSV requires.
-                    if (col.HeaderText.Contains(Environment.NewLine)) outputStream.Write("\"" + col.HeaderText.Substring(0, col.HeaderText.IndexOf(Environment.NewLine)).Trim() + "\";");
-                    else outputStream.Write("\"" + col.HeaderText.Trim() + "\";");
+                    if (col.HeaderText.Contains(Environment.NewLine)) outputStream.Write("\"" + col.HeaderText.Substring(0, col.HeaderText.IndexOf(Environment.NewLine)).Trim().Replace("\"", "\"\"") + "\";");
+                    else outputStream.Write("\"" + col.HeaderText.Trim().Replace("\"", "\"\"") + "\";");
                 }
                 outputStream.WriteLine();
 
                 if (dgv.DataSource is DataTable)
                 {
                     DataTable dt = (DataTable)dgv.DataSource;
-                    for (int i = 0; i < dt.Rows.Count; i++)/*Dodaj wiersze z DataTable do pliku */
+                    for (int i = 0; i < dt.DefaultView.Count; i++)/*Dodaj wiersze z DataTable do pliku */
                     {
                         foreach (DataGridViewColumn col in Kolumny(dgv, tylkoWidoczne))
                         {
-                            string val = dt.Rows[i][dgv.Columns[col.Index].DataPropertyName].ToString();
-                            if (val.Length < _MAX_LENGHT) outputStream.Write("\"" + dt.Rows[i][dgv.Columns[col.Index].DataPropertyName].ToString().Replace("\"", "\"\"") + "\";");
+                            string val = dt.DefaultView[i][dgv.Columns[col.Index].DataPropertyName].ToString();
+                            if (val.Length < _MAX_LENGHT) outputStream.Write("\"" + dt.DefaultView[i][dgv.Columns[col.Index].DataPropertyName].ToString().Replace("\"", "\"\"") + "\";");
                             else outputStream.Write("\"" + val.Substring(0, _MAX_LENGHT).Replace("\"", "\"\"") + "\";");
                         }
                         outputStream.WriteLine();
@@ -196,7 +196,7 @@ namespace CustomGrid
 
                 using (StreamWriter outputStream = new StreamWriter(outputFile, false, System.Text.Encoding.Default))
                 {
-                    foreach (DataColumn column in table.Columns) outputStream.Write("\"" + column.ColumnName + "\";");
+                    foreach (DataColumn column in table.Columns) outputStream.Write("\"" + column.ColumnName.Replace("\"", "\"\"") + "\";");
                     outputStream.WriteLine();
 
                     for (int i = 0; i < table.Rows.Count; i++)/*Dodaj wiersze z DataTable do pliku */
@@ -310,9 +310,9 @@ namespace CustomGrid
             for (int i = 1; i <= excelRange.Columns.Count; i++) /*Get headers from first row*/
             {
                 var val = (excelRange.Cells[1, i] as Microsoft.Office.Interop.Excel.Range).Value2;
-                // Empty header cells add no column. Data below is placed by position j-1, so each
-                // used column needs a header.
-                if (val != null) dataTable.Columns.Add(val.ToString());
+                // Data below is placed by position j-1, so an empty header cell adds a column too,
+                // with the DataTable's default name (Column1, Column2, ...).
+                dataTable.Columns.Add(val?.ToString());
             }
             
             for (int i = 2; i <= excelRange.Rows.Count; i++) /*Get data from Excel*/

@@ -41,6 +41,18 @@ namespace CustomGrid.Tests
         }
 
         [Fact]
+        public void Exports_OfAFilteredView_HoldTheRowsTheGridShows()
+        {
+            var grid = BoundGrid();
+            ((DataTable)grid.DataSource).DefaultView.RowFilter = "Kwota < 5";
+
+            new ExcelClass().DataGridViewToExcel_Fast(grid);
+            Assert.Equal(new object[] { "Gdańsk", null }, new[] { Cell(2, 1), Cell(3, 1) });
+            new ExcelClass().DataGridViewToCsv(grid);
+            Assert.Equal(new object[] { "Gdańsk", null }, new[] { Cell(2, 1), Cell(3, 1) });
+        }
+
+        [Fact]
         public void DataGridViewToExcel_Fast_AllColumns_ColoursVisibleHeaders()
         {
             new ExcelClass().DataGridViewToExcel_Fast(BoundGrid(), false);
@@ -119,6 +131,11 @@ namespace CustomGrid.Tests
             Assert.Equal(new[] { "Numer", "Klient" }, excel.Excel_GetHeaders(file, "Dokumenty"));
             DataTable dt = excel.ExcelToDataTable(file, "Dokumenty");
             Assert.Equal(new object[] { "1", "Kowalski; syn", "2", DBNull.Value }, dt.AsEnumerable().SelectMany(r => r.ItemArray));
+
+            File.WriteAllText(file, "\"Numer\";;\"Klient\";\n\"1\";\"x\";\"Kowalski\";\n", System.Text.Encoding.Default);
+            dt = excel.ExcelToDataTable(file, "Dokumenty");
+            Assert.Equal(new object[] { "1", "x", "Kowalski" }, dt.Rows[0].ItemArray);
+            Assert.Equal("Klient", dt.Columns[2].ColumnName);
         }
 
         [Fact]
