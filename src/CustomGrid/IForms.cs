@@ -70,14 +70,18 @@ namespace CustomGrid
         protected bool CzyAnulowacDlugieZadanie { get; private set; } = false;
         protected bool CzyPokazywacPostepGrid1 { get; set; } = true;
         protected bool CzyPokazywacPostepGrid2 { get; set; } = true;
+        private int dlugieZadania = 0;
 
         /// <summary>
         /// Runs a fill for one table while the panels are disabled. When a is null it picks the
         /// fill for the grid passed in; otherwise it runs a instead. Focus is recorded before
-        /// disabling because disabling the container moves focus away.
+        /// disabling because disabling the container moves focus away. A task started while
+        /// another runs (the second table's fill) keeps the panels disabled until both end, and
+        /// the first of them clears an earlier cancellation.
         /// </summary>
         public async Task WykonajDlugieZadanie(DataGridView grid, Func<Task> a = null)
         {
+            if (dlugieZadania++ == 0) CzyAnulowacDlugieZadanie = false;
             bool g1f = false, g2f = false;
             if (CzyBlokowacPanelePrzyObliczeniach)
             {
@@ -107,10 +111,13 @@ namespace CustomGrid
             }
             finally
             {
-                // The finally block always re-enables the panels and hides the bar, even if the
+                // The last task to end re-enables the panels and hides the bar, even if the
                 // fill throws. The exception still reaches the awaiting caller.
-                ProgressVisible(false, 100);
-                splitContainer1.Enabled = panelFiltr.Enabled = true;
+                if (--dlugieZadania == 0)
+                {
+                    ProgressVisible(false, 100);
+                    splitContainer1.Enabled = panelFiltr.Enabled = true;
+                }
                 if (g1f) customDataGridView1.Focus();
                 if (g2f) customDataGridView2.Focus();
             }
@@ -154,8 +161,8 @@ namespace CustomGrid
         }
 
         /// <summary>
-        /// This only sets a flag. The running task must check CzyAnulowacDlugieZadanie itself, and
-        /// the flag is never reset in this class.
+        /// This only sets a flag. The running task must check CzyAnulowacDlugieZadanie itself; the
+        /// next long task clears it.
         /// </summary>
         private void buttonAnuluj_Click(object sender, EventArgs e)
         {
@@ -166,8 +173,8 @@ namespace CustomGrid
 
         /// <summary>
         /// Shows the text over the whole form. A BackgroundWorker sleeps off the delay and hides
-        /// the text in RunWorkerCompleted, which runs back on the UI thread. A click hides it
-        /// early.
+        /// the text in RunWorkerCompleted, which runs back on the UI thread, unless a later
+        /// message has taken its place. A click hides it early.
         /// </summary>
         public void Message(string tekst, int sekund)
         {
@@ -178,9 +185,12 @@ namespace CustomGrid
             message.Refresh();
             var w = new BackgroundWorker();
             w.DoWork += (object sender, DoWorkEventArgs ea) => { Thread.Sleep(1000 * sekund); };
-            w.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs ea) => { message.Visible = false; };
+            komunikat = w;
+            w.RunWorkerCompleted += (object sender, RunWorkerCompletedEventArgs ea) => { if (komunikat == w) message.Visible = false; };
             w.RunWorkerAsync();
         }
+
+        private BackgroundWorker komunikat;
 
         private void message_Click(object sender, EventArgs e)
         {

@@ -147,6 +147,9 @@ namespace CustomGrid.Tests
             anuluj.PerformClick();
             Assert.True(okno.Anulowane);
             Assert.Equal("Czekaj na dokończenie zadania.", okno.Etykieta.Text);
+            bool anulowane = true;
+            _ = okno.WykonajDlugieZadanie(okno.Lewa, async () => anulowane = okno.Anulowane);
+            Assert.False(anulowane);
         }
 
         [Fact]
