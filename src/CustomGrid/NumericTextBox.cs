@@ -36,9 +36,9 @@ namespace CustomGrid
 			}
 			else
 			{
-				if (e.KeyChar == '\b')
+				if (e.KeyChar == '\b' || e.KeyChar == (char)3 || e.KeyChar == (char)22 || e.KeyChar == (char)24)
 				{
-					// Backspace key is OK
+					// Backspace key is OK, and so are Ctrl+C, Ctrl+V and Ctrl+X
 				}
 				else if ((allowSpace) && (e.KeyChar == ' '))
 				{
