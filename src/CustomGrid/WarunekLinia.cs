@@ -26,7 +26,7 @@ namespace CustomGrid
             get
             {
 
-                if (Wartosc.StartsWith("[") && Wartosc.EndsWith("]"))
+                if (Wartosc != null && Wartosc.StartsWith("[") && Wartosc.EndsWith("]"))
                 {
 
                     // usuń nawiasy kwadratowe
@@ -52,7 +52,7 @@ namespace CustomGrid
                         return " BETWEEN '" + minmax[0].Replace("'", "''") + "' AND '" + minmax[1].Replace("'", "''") + "'";
                     }
                 }
-                return " = '" + Wartosc.Replace("'", "''") + "'";
+                return " = '" + (Wartosc ?? "").Replace("'", "''") + "'";
 
             }
 

@@ -266,9 +266,13 @@ namespace CustomGrid.Tests
             f.dataGridView1.EditingControl.Text = "bez kolumny";
             f.dataGridView1.EndEdit();
             Application.DoEvents();
+            f.dataGridView1.CurrentCell = f.dataGridView1[1, f.dataGridView1.Rows.Count - 1];
+            ((ComboBox)f.dataGridView1.EditingControl).SelectedIndex = 3;
+            f.dataGridView1.EndEdit();
+            Application.DoEvents();
             Assert.Equal("k.miasto  = 'x' AND d.nazwa  = 'ab' AND d.kwota  = '7'", f.WarunekSql2);
             f.TrybTestowy = false;
-            Assert.Equal("k.miasto  = 'x' AND d.nazwa  = 'ab' AND d.kwota  = '7'", f.WarunekSql2);
+            Assert.Equal("k.miasto  = 'x' AND d.nazwa  = 'ab' AND d.kwota  = '7' AND d.data  = ''", f.WarunekSql2);
         }
     }
 }
