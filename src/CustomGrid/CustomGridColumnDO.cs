@@ -33,76 +33,76 @@ namespace CustomGrid
         public int DisplayIndex
         {
             get { return displayIndex; }
-            set { displayIndex = value; NotifyProertyChanged("DisplayIndex"); }
+            set { displayIndex = value; NotifyPropertyChanged("DisplayIndex"); }
         }
         public string Name
         {
             get { return name; }
-            set { name = value; NotifyProertyChanged("Name"); }
+            set { name = value; NotifyPropertyChanged("Name"); }
         }
 
         public string Header
         {
             get { return header; }
-            set { header = value; NotifyProertyChanged("Header"); }
+            set { header = value; NotifyPropertyChanged("Header"); }
         }
 
         public string DataMember
         {
             get { return dataMember; }
-            set { dataMember = value; NotifyProertyChanged("DataMember"); }
+            set { dataMember = value; NotifyPropertyChanged("DataMember"); }
         }
 
         public int Width
         {
             get { return width; }
-            set { width = value; NotifyProertyChanged("Width"); }
+            set { width = value; NotifyPropertyChanged("Width"); }
         }
 
         public int ForeColor
         {
             get { return foreColor; }
-            set { foreColor = value; NotifyProertyChanged("ForeColor"); }
+            set { foreColor = value; NotifyPropertyChanged("ForeColor"); }
         }
 
         public int BackColor
         {
             get { return backColor; }
-            set { backColor = value; NotifyProertyChanged("BackColor"); }
+            set { backColor = value; NotifyPropertyChanged("BackColor"); }
         }
 
         public bool Visible
         {
             get { return visible; }
-            set { visible = value; NotifyProertyChanged("Visible"); }
+            set { visible = value; NotifyPropertyChanged("Visible"); }
         }
 
         public string Type
         {
             get { return type; }
-            set { type = value; NotifyProertyChanged("Type"); }
+            set { type = value; NotifyPropertyChanged("Type"); }
         }
 
         public string[] ComboData
         {
             get { return comboData; }
-            set { comboData = value; NotifyProertyChanged("ComboData"); }
+            set { comboData = value; NotifyPropertyChanged("ComboData"); }
         }
 
         public bool ReadOnly
         {
             get { return readOnly; }
-            set { readOnly = value; NotifyProertyChanged("ReadOnly"); }
+            set { readOnly = value; NotifyPropertyChanged("ReadOnly"); }
         }
 
         public string Format
         {
             get { return format; }
-            set { format = value; NotifyProertyChanged("Format"); }
+            set { format = value; NotifyPropertyChanged("Format"); }
         }
 
         public event PropertyChangedEventHandler PropertyChanged;
-        private void NotifyProertyChanged(string property)
+        private void NotifyPropertyChanged(string property)
         {
             if (PropertyChanged != null)
                 this.PropertyChanged(this, new PropertyChangedEventArgs(property));

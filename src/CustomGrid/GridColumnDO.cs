@@ -52,7 +52,7 @@ namespace CustomGrid
         /// Raises the event only when a handler is attached. The name passed must match the
         /// property name for bindings to refresh.
         /// </summary>
-        void NotifyProertyChanged(string property)
+        void NotifyPropertyChanged(string property)
         {
             if (PropertyChanged != null)
                 this.PropertyChanged(this, new PropertyChangedEventArgs(property));
@@ -62,77 +62,77 @@ namespace CustomGrid
         public int order
         {
             get { return _Order; }
-            set { _Order = value; NotifyProertyChanged("order"); }
+            set { _Order = value; NotifyPropertyChanged("order"); }
         }
 
         private string _ColumnName;
         public string columnName
         {
             get { return _ColumnName; }
-            set { _ColumnName = value; NotifyProertyChanged("columnName"); }
+            set { _ColumnName = value; NotifyPropertyChanged("columnName"); }
         }
 
         private string _ColumnHeader;
         public string columnHeader
         {
             get { return _ColumnHeader; }
-            set { _ColumnHeader = value; NotifyProertyChanged("columnHeader"); }
+            set { _ColumnHeader = value; NotifyPropertyChanged("columnHeader"); }
         }
 
         private string _DataMember;
         public string dataMember
         {
             get { return _DataMember; }
-            set { _DataMember = value; NotifyProertyChanged("dataMember"); }
+            set { _DataMember = value; NotifyPropertyChanged("dataMember"); }
         }
 
         private int _ColumnWidth;
         public int columnWidth
         {
             get { return _ColumnWidth; }
-            set { _ColumnWidth = value; NotifyProertyChanged("columnWidth"); }
+            set { _ColumnWidth = value; NotifyPropertyChanged("columnWidth"); }
         }
 
         private int _ColumnForeColor;
         public int columnForeColor
         {
             get { return _ColumnForeColor; }
-            set { _ColumnForeColor = value; NotifyProertyChanged("columnForeColor"); }
+            set { _ColumnForeColor = value; NotifyPropertyChanged("columnForeColor"); }
         }
 
         private int _ColumnBackColor;
         public int columnBackColor
         {
             get { return _ColumnBackColor; }
-            set { _ColumnBackColor = value; NotifyProertyChanged("columnBackColor"); }
+            set { _ColumnBackColor = value; NotifyPropertyChanged("columnBackColor"); }
         }
 
         private bool _ColumnVisible;
         public bool columnVisible
         {
             get { return _ColumnVisible; }
-            set { _ColumnVisible = value; NotifyProertyChanged("columnVisible"); }
+            set { _ColumnVisible = value; NotifyPropertyChanged("columnVisible"); }
         }
 
         private string _ColumnType;
         public string columnType
         {
             get { return _ColumnType; }
-            set { _ColumnType = value; NotifyProertyChanged("columnType"); }
+            set { _ColumnType = value; NotifyPropertyChanged("columnType"); }
         }
 
         private string[] _ComboData;
         public string[] comboData
         {
             get { return _ComboData; }
-            set { _ComboData = value; NotifyProertyChanged("comboData"); }
+            set { _ComboData = value; NotifyPropertyChanged("comboData"); }
         }
 
         private bool _ColumnReadOnly;
         public bool columnReadOnly
         {
             get { return _ColumnReadOnly; }
-            set { _ColumnReadOnly = value; NotifyProertyChanged("columnReadOnly"); }
+            set { _ColumnReadOnly = value; NotifyPropertyChanged("columnReadOnly"); }
         }
     }
 }
