@@ -50,7 +50,7 @@ namespace CustomGrid
 
             // DtHistoria needs string columns guid, kontrolka and wartosc. Each distinct guid is
             // one saved set.
-            Ustawienia = DtHistoria.AsEnumerable().Select(s => s["guid"].ToString()).ToArray().Distinct().ToArray();
+            Ustawienia = DtHistoria.AsEnumerable().Select(s => s["guid"].ToString()).Distinct().ToArray();
 
             if (ustaw) Nastepny();
         }
@@ -69,8 +69,8 @@ namespace CustomGrid
             {
                 // Rows are matched by Control.Name and the first matching row wins. A control with
                 // no row for this set goes back to its default.
-                var wartoscy = DtHistoria.AsEnumerable().Where(w => (string)w["guid"] == guid && (string)w["kontrolka"] == h.Kontrolka.Name).Select(s => (string)s["wartosc"]);
-                if (wartoscy.Any()) h.KontrolkaWartoscString = wartoscy.First(); else h.Reset();
+                var wartosci = DtHistoria.AsEnumerable().Where(w => (string)w["guid"] == guid && (string)w["kontrolka"] == h.Kontrolka.Name).Select(s => (string)s["wartosc"]);
+                if (wartosci.Any()) h.KontrolkaWartoscString = wartosci.First(); else h.Reset();
             }
         }
 
@@ -207,10 +207,7 @@ namespace CustomGrid
 
             foreach (Control c in GetAllControls(control))
                 if (IsControlEdit(c))
-                {
-                    var df = new HistoriaKontrolki() { Kontrolka = c };
-                    Kontrolki.Add(df.Set());
-                }
+                    Kontrolki.Add(new HistoriaKontrolki() { Kontrolka = c }.Set());
         }
 
         /// <summary>
