@@ -454,7 +454,7 @@ namespace CustomGrid
             }
             else
             {
-                //Dodaje tylko te kolumny ktore powinny byÄ‡ wyswietlane
+                //Dodaje tylko te kolumny ktore powinny być wyswietlane
                 foreach (Kolumna kol in Kolumny.Where(w => w.CzyZawszeWidoczny))
                 {
                     Warunek.Add(new WarunekLinia
@@ -506,7 +506,7 @@ namespace CustomGrid
         /// znaki [ ] w wartosciach sa zamieniane do { },
         /// Zawsze struktura: kolumna [wartosc] kolumna[wartosc]. Zawsze wymagane sa nawiasy [],
         /// Mozna uzyc tylko dodatkowych: pusty nawias mozna pominac, wtedy pobieram wartosc poprzedniego wiersza
-        /// wartosc filtru jest uzupelniana poczÄ…tkowymi wartosciami
+        /// wartosc filtru jest uzupelniana początkowymi wartosciami
         /// </summary>
         /// <param name="warunek">example:[id zamowienia|reklamacje][ nopogsektor|280]</param>
         public void UstawWarunek(string warunek)
@@ -558,7 +558,7 @@ namespace CustomGrid
             }
 
 
-            //Dodaje tylko te kolumny ktore powinny byÄ‡ w liscie mimo ze nic nie filtruja
+            //Dodaje tylko te kolumny ktore powinny być w liscie mimo ze nic nie filtruja
             foreach (Kolumna kol1 in Kolumny.Where(w => w.CzyZawszeWidoczny))
             {
                 if (Warunek.Where(w => w.Kolumna.SqlColumn == kol1.SqlColumn).Any())
@@ -685,7 +685,7 @@ namespace CustomGrid
                 FiltryUtworzMenu();
 
                 //zapisz
-                var folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData); ;
+                var folder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
                 using (var sw = new StreamWriter(Path.Combine(folder, @"csscan\filtry.txt"), false, System.Text.Encoding.GetEncoding(1250)))
                 {
                     foreach (string key in OstatnieFiltry.Keys)
