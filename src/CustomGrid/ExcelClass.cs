@@ -110,8 +110,8 @@ namespace CustomGrid
             // Example: 28 exported columns give "AB", so with 5 grid rows the range is "A2:AB6".
             // Row 1 holds the headers, and the data starts at row 2.
             var endColumn = this.ExcelColumnName(index);
-            string fromAToC = String.Format("A2:{0}{1}", endColumn, dgv.Rows.Count + 1);
-            xlWorkSheet.Range[fromAToC, misValue].Value2 = rowArray;
+            string dataRange = String.Format("A2:{0}{1}", endColumn, dgv.Rows.Count + 1);
+            xlWorkSheet.Range[dataRange, misValue].Value2 = rowArray;
 
             // The instance is only made visible once all data has been written. It is left open
             // for the user and is not released here.
@@ -155,8 +155,8 @@ namespace CustomGrid
                     {
                         foreach (DataGridViewColumn col in Kolumny(dgv, tylkoWidoczne))
                         {
-                            string val = dt.DefaultView[i][dgv.Columns[col.Index].DataPropertyName].ToString();
-                            if (val.Length < _MAX_LENGHT) outputStream.Write("\"" + dt.DefaultView[i][dgv.Columns[col.Index].DataPropertyName].ToString().Replace("\"", "\"\"") + "\";");
+                            string val = dt.DefaultView[i][col.DataPropertyName].ToString();
+                            if (val.Length < _MAX_LENGHT) outputStream.Write("\"" + val.Replace("\"", "\"\"") + "\";");
                             else outputStream.Write("\"" + val.Substring(0, _MAX_LENGHT).Replace("\"", "\"\"") + "\";");
                         }
                         outputStream.WriteLine();
